@@ -46,6 +46,9 @@ namespace LicenseManager
 			// We need to wait
 			List<LicenseInfo> list = await LoadLicenses(progress);
 			_bindingSource.DataSource = list;
+			// Mono: a grid bound in Load does not follow this later change of the DataSource; bind it again
+			licencesDataGrid.DataSource = null;
+			licencesDataGrid.DataSource = _bindingSource;
 		}
 
 		Task<List<LicenseInfo>> LoadLicenses(IProgress<bool> progress)
