@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using LicenseManager;
 using Xunit;
 
 namespace LicenseManager.Tests
