@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace LicenseManager
 {
-	public class LicensecFormViewControl : UserControl, IFormViewControl
+	public class LicencesFormViewControl : UserControl, IFormViewControl
 	{
 		private ProgressWindow progressForm;
 		private System.ComponentModel.IContainer components;
@@ -24,7 +24,7 @@ namespace LicenseManager
 		}
 
 		//Designer
-		public LicensecFormViewControl()
+		public LicencesFormViewControl()
 		{
 			this.InitializeComponent();
 			this.Dock = DockStyle.Fill;
@@ -109,7 +109,7 @@ namespace LicenseManager
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(LicensecFormViewControl));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(LicencesFormViewControl));
 			this.licencesDataGrid = new System.Windows.Forms.DataGridView();
 			this._bindingSource = new System.Windows.Forms.BindingSource(this.components);
 			this.logoControl = new LicenseManager.Controls.LogoControl();
@@ -142,13 +142,13 @@ namespace LicenseManager
 			this.logoControl.Size = new System.Drawing.Size(555, 57);
 			this.logoControl.TabIndex = 4;
 			// 
-			// LicensecFormViewControl
+			// LicencesFormViewControl
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.Controls.Add(this.licencesDataGrid);
 			this.Controls.Add(this.logoControl);
-			this.Name = "LicensecFormViewControl";
+			this.Name = "LicencesFormViewControl";
 			this.Size = new System.Drawing.Size(555, 419);
 			this.Load += new System.EventHandler(this.LicencesFormViewControl_Load);
 			((System.ComponentModel.ISupportInitialize)(this.licencesDataGrid)).EndInit();

@@ -56,7 +56,7 @@ namespace LicenseManager
 			else if (node is LicencesScopeNode)
 			{
 				view = ((LicencesScopeNode) node).LicencesFormView;
-				control = new LicensecFormViewControl();
+				control = new LicencesFormViewControl();
 			}
 			else if (node is NoLicenseScopeNode)
 			{
