@@ -16,7 +16,7 @@ namespace LicenseManager
 		public MainForm()
 		{
 			this.InitializeComponent();
-			this.treeView.Nodes.Add(new InstalledProductScopeNode());
+			this.treeView.Nodes.Add(new InstalledProductsScopeNode());
 		}
 
 		private void MainForm_Load(object sender, EventArgs e)

@@ -62,7 +62,7 @@ namespace LicenseManager.Tests
             {
                 ProductNode(tree);
 
-                ((InstalledProductScopeNode) tree.Nodes[0]).OnRefresh();
+                ((InstalledProductsScopeNode) tree.Nodes[0]).OnRefresh();
 
                 ProductNode(tree);
                 Assert.Single(tree.Nodes[0].Nodes);

@@ -11,15 +11,15 @@ namespace LicenseManager
     //**************************************************************************
 
     /// <summary>
-    /// Represents an installed product scope node.
+    /// Represents the installed products scope node.
     /// </summary>
-    public class InstalledProductScopeNode : TreeNode, IScopeNode
+    public class InstalledProductsScopeNode : TreeNode, IScopeNode
     {
         /// <summary>
         /// Initializes a new instance of the
-        /// <see cref="InstalledProductScopeNode"/> class.
+        /// <see cref="InstalledProductsScopeNode"/> class.
         /// </summary>
-        public InstalledProductScopeNode()
+        public InstalledProductsScopeNode()
         {
             Name = Properties.Resources
                 .InstalledProductsScopeNode_DisplayName;
