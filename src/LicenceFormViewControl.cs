@@ -50,8 +50,8 @@ namespace LicenseManager
             this.textBoxSerialNumber.Text = data[2];
             this.textBoxOrganization.Text = data[0];
             this.textBoxUserName.Text = data[1];
-            this.textBoxLicenseType.Text = LicenseStatusFormatter.GetStatusText(activatorType, license);
-            this.textBoxLicenseType.ForeColor = LicenseStatusFormatter.GetStatusColor(activatorType, license);
+            this.textBoxLicenseStatus.Text = LicenseStatusFormatter.GetStatusText(activatorType, license);
+            this.textBoxLicenseStatus.ForeColor = LicenseStatusFormatter.GetStatusColor(activatorType, license);
         }
 
         private void OnControlsLoadData(Type activatorType, object license)
@@ -94,7 +94,7 @@ namespace LicenseManager
             this.textBoxSerialNumber.Text = string.Empty;
             this.textBoxOrganization.Text = string.Empty;
             this.textBoxUserName.Text = string.Empty;
-            this.textBoxLicenseType.Text = string.Empty;
+            this.textBoxLicenseStatus.Text = string.Empty;
 
             this.listViewRegistrationInfo.Items.Clear();
             this.listViewLimits.Items.Clear();
@@ -128,7 +128,7 @@ namespace LicenseManager
             this.labelUserName = new System.Windows.Forms.Label();
             this.textBoxOrganization = new System.Windows.Forms.TextBox();
             this.labelOrganization = new System.Windows.Forms.Label();
-            this.textBoxLicenseType = new System.Windows.Forms.TextBox();
+            this.textBoxLicenseStatus = new System.Windows.Forms.TextBox();
             this.labelLicenseStatus = new System.Windows.Forms.Label();
             this.textBoxSerialNumber = new System.Windows.Forms.TextBox();
             this.labelSerialNumber = new System.Windows.Forms.Label();
@@ -241,7 +241,7 @@ namespace LicenseManager
             this.groupBoxCommonInformation.Controls.Add(this.labelUserName);
             this.groupBoxCommonInformation.Controls.Add(this.textBoxOrganization);
             this.groupBoxCommonInformation.Controls.Add(this.labelOrganization);
-            this.groupBoxCommonInformation.Controls.Add(this.textBoxLicenseType);
+            this.groupBoxCommonInformation.Controls.Add(this.textBoxLicenseStatus);
             this.groupBoxCommonInformation.Controls.Add(this.labelLicenseStatus);
             this.groupBoxCommonInformation.Controls.Add(this.textBoxSerialNumber);
             this.groupBoxCommonInformation.Controls.Add(this.labelSerialNumber);
@@ -303,18 +303,18 @@ namespace LicenseManager
             this.labelOrganization.TabIndex = 6;
             this.labelOrganization.Text = "Organization:";
             // 
-            // textBoxLicenseType
+            // textBoxLicenseStatus
             // 
-            this.textBoxLicenseType.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.textBoxLicenseType.BackColor = System.Drawing.SystemColors.Window;
-            this.textBoxLicenseType.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.textBoxLicenseType.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point,
+            this.textBoxLicenseStatus.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.textBoxLicenseStatus.BackColor = System.Drawing.SystemColors.Window;
+            this.textBoxLicenseStatus.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.textBoxLicenseStatus.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point,
             ((byte)(204)));
-            this.textBoxLicenseType.Location = new System.Drawing.Point(404, 21);
-            this.textBoxLicenseType.Name = "textBoxLicenseStatus";
-            this.textBoxLicenseType.ReadOnly = true;
-            this.textBoxLicenseType.Size = new System.Drawing.Size(118, 13);
-            this.textBoxLicenseType.TabIndex = 1;
+            this.textBoxLicenseStatus.Location = new System.Drawing.Point(404, 21);
+            this.textBoxLicenseStatus.Name = "textBoxLicenseStatus";
+            this.textBoxLicenseStatus.ReadOnly = true;
+            this.textBoxLicenseStatus.Size = new System.Drawing.Size(118, 13);
+            this.textBoxLicenseStatus.TabIndex = 1;
             // 
             // labelLicenseStatus
             // 
@@ -405,7 +405,7 @@ namespace LicenseManager
         private System.Windows.Forms.Label labelUserName;
         private System.Windows.Forms.TextBox textBoxOrganization;
         private System.Windows.Forms.Label labelOrganization;
-        private System.Windows.Forms.TextBox textBoxLicenseType;
+        private System.Windows.Forms.TextBox textBoxLicenseStatus;
         private System.Windows.Forms.Label labelLicenseStatus;
         private System.Windows.Forms.TextBox textBoxSerialNumber;
         private System.Windows.Forms.Label labelSerialNumber;
