@@ -29,20 +29,20 @@ namespace LicenseManager
 
             this.ClearControls();
 
-            OnControlsGetData(activatorType, license);
+            LoadCommonInformation(activatorType, license);
 
-            this.OnControlsLoadData(activatorType, license);
+            this.LoadRegistrationInfo(activatorType, license);
 
             try
             {
-                this.OnControlsLoadLimits(activatorType, license);
+                this.LoadLimits(activatorType, license);
             }
             catch (Exception ex)
             {
             }
         }
 
-        private void OnControlsGetData(Type activatorType, object license)
+        private void LoadCommonInformation(Type activatorType, object license)
         {
             string[] data = activatorType.GetLicenseNameOrgSn(license);
 
@@ -54,7 +54,7 @@ namespace LicenseManager
             this.textBoxLicenseStatus.ForeColor = LicenseStatusFormatter.GetStatusColor(activatorType, license);
         }
 
-        private void OnControlsLoadData(Type activatorType, object license)
+        private void LoadRegistrationInfo(Type activatorType, object license)
         {
             Hashtable registrationInfo = activatorType.GetLicenseRegistrationInfo(license);
 
@@ -71,7 +71,7 @@ namespace LicenseManager
             }
         }
 
-        private void OnControlsLoadLimits(Type activatorType, object license)
+        private void LoadLimits(Type activatorType, object license)
         {
             Hashtable licenseLimits = activatorType.GetLicenseLimits(license);
 
