@@ -40,11 +40,6 @@ namespace LicenseManager
 			return (string[]) Invoke(activatorType, "GetLicenseNameOrgSn", license);
 		}
 
-		public static string[] GetLicenseInfo(this Type activatorType, object license)
-		{
-			return activatorType.GetLicenseNameOrgSn(license);
-		}
-
 		public static Hashtable GetLicenseRegistrationInfo(this Type activatorType, object license)
 		{
 			return (Hashtable) Invoke(activatorType, "GetLicenseRegistrationInfo", license);

@@ -67,7 +67,7 @@ namespace LicenseManager
 					Type activatorType = licScopeNode.ActivatorType;
 					object license = licScopeNode.License;
 
-					string[] licInfo = licScopeNode.ActivatorType.GetLicenseInfo(license);
+					string[] licInfo = licScopeNode.ActivatorType.GetLicenseNameOrgSn(license);
 					if (licInfo == null)
 						break;
 
