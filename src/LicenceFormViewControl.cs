@@ -37,7 +37,7 @@ namespace LicenseManager
             {
                 this.LoadLimits(activatorType, license);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
