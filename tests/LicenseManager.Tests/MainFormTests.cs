@@ -8,9 +8,9 @@ using Xunit;
 
 namespace LicenseManager.Tests
 {
-    // The jobs from the main window, on the sample product that the build installs
+    // What a user does from the main window, on the sample product that the build installs
     // into the GAC folder named by MONO_GAC_PREFIX.
-    public class JobTests
+    public class MainFormTests
     {
         private static void WaitFor(Func<bool> condition)
         {
